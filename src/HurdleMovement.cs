@@ -18,7 +18,7 @@ public class HurdleMovement : MonoBehaviour {
 		}
 		if (Game.gameState == Game.GameState.Playing) { //Playing state
 		myTransform.position -= new Vector3(GameManager.playerSpeed*Time.deltaTime, 0, 0);
-		} else if (Game.gameState == Game.GameState.Menu) { //Game initilize state
+		} else if (Game.gameState == Game.GameState.Start) { //Game initilize state
 		myTransform.position -= new Vector3(GameManager.playerSpeed*Time.deltaTime, 0, 0);
 		}
 	}

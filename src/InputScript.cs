@@ -20,7 +20,7 @@ public class InputScript : MonoBehaviour {
 		// released.
 		if (!playerRigidBody.isKinematic)
 		{
-			if (Game.gameState == Game.GameState.Playing || Game.gameState == Game.GameState.Menu) {
+			if (Game.gameState == Game.GameState.Playing || Game.gameState == Game.GameState.Start) {
 				// Velocity is cleared first, so each tap gives the same jump height whatever the
 				// fall speed was.
 				playerRigidBody.velocity = Vector3.zero; 
@@ -35,7 +35,7 @@ public class InputScript : MonoBehaviour {
 			// Taps are ignored while the player is at or above 480 units, which stops flapping
 			// past the top.
 			if (playerTransform.position.y < 480) {
-				if (Game.gameState == Game.GameState.Menu && GameManager.instance.canStart) {
+				if (Game.gameState == Game.GameState.Start && GameManager.instance.canStart) {
 					GameManager.instance.StartGame();
 				}
 				OnMouseDown();

@@ -18,7 +18,7 @@ public class OnSpawnedExample : MonoBehaviour
 	void OnDespawned(SpawnPool pool)
 	{
 		Debug.Log( string.Format("OnSpawnedExample | " +
-			"OnDespawned unning for '{0}' in pool '{1}'.", 
+			"OnDespawned running for '{0}' in pool '{1}'.", 
 			name, pool.poolName));
 	}
 

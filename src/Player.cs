@@ -35,7 +35,7 @@ public class Player : MonoBehaviour {
 			// 10 degree nose-up rotation.
 			angle = Mathf.LerpAngle ( angle, -10*myRigidBody.velocity.y/150, 2*Time.deltaTime);
 			myTransform.eulerAngles = new Vector3 (0, 0, -angle);
-		} else if (Game.gameState == Game.GameState.Menu) {
+		} else if (Game.gameState == Game.GameState.Start) {
 			// Adds a sine offset every physics step, so on the menu the player bobs up and down
 			// instead of falling.
 			myTransform.localPosition = new Vector3(myTransform.localPosition.x, myTransform.localPosition.y + Mathf.Sin(Time.time*2), myTransform.localPosition.z);

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static void Load(string level)
 		{
 			foreach (GameObject o in objects.ToArray()) Kill(o);
-			coroutines.Clear();
 			building = true;
 			levels[level]();
 			building = false;
@@ -166,8 +165,10 @@ namespace UnityEngine
 
 		internal static void Destroy(GameObject gameObject) => doomed.Add(gameObject);
 
+		// An object already killed with its parent, or destroyed twice, is left alone.
 		static void Kill(GameObject gameObject)
 		{
+			if (gameObject.destroyed) return;
 			foreach (GameObject o in Tree(gameObject).ToArray())
 			{
 				o.destroyed = true;

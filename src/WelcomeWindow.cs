@@ -51,6 +51,7 @@ public class WelcomeWindow : MonoBehaviour {
 	}
 	
 	public void LoadBanner (string customurl, int action) {
+		banneraction = action;
 		StartCoroutine(LoadBannerDyn(customurl,action));
 	}
 	
@@ -75,6 +76,8 @@ public class WelcomeWindow : MonoBehaviour {
 		
         WWW www = new WWW(customurl);          
         yield return www;		
+		// A failed download leaves the banner hidden and not loaded, so it takes no taps.
+		if (www.error != null) yield break;
 		
         www.LoadImageIntoTexture((Texture2D)bg.guiTexture.texture);
 		

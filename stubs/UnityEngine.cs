@@ -254,6 +254,8 @@ namespace UnityEngine
 
 		public bool isDone => load.IsCompleted;
 
+		public string error => load.IsFaulted ? load.Exception.GetBaseException().Message : load.IsCanceled ? "canceled" : null;
+
 		public void LoadImageIntoTexture(Texture2D texture)
 		{
 			if (load.IsCompletedSuccessfully) texture.bytes = load.Result;

@@ -298,10 +298,19 @@ public class JobTests
 		Assert.DoesNotContain("OpenURL", Play.Output);
 		Assert.Contains("ChartboostAndroid.cacheInterstitial", Play.Output);
 
+		// The game's action 1: a tap on the image only reports the press, which closes the window.
 		Play.ToGame(Play.Vars(image));
 		Engine.Frame();
 		Play.Tap();
-		Assert.Contains("OpenURL: http://promo.example/", Play.Output);
+		Assert.Null(Play.Find("AdWindow(Clone)"));
+		Assert.DoesNotContain("OpenURL", Play.Output);
+
+		// An image that fails to load shows nothing and takes no tap.
+		Play.ToGame(Play.Vars(image + ".missing"));
+		Engine.Frame();
+		Assert.False(Play.Find("AdWindow(Clone)").GetComponent<WelcomeWindow>().bg.guiTexture.enabled);
+		Play.Tap();
+		Assert.NotNull(Play.Find("AdWindow(Clone)"));
 	}
 
 	[Fact]

@@ -73,13 +73,13 @@ public class GameManager : MonoBehaviour
 
 	private void OnDisable()
 	{
-		VPrizes.initSucceedEvent -= new Action(initSucceed);
-		VPrizes.initFailedEvent -= new Action(initFailed);
-		VPrizes.playTournamentEvent -= new Action(playTournamentSucceed);
-		VPrizes.noTournamentAvailableEvent -= new Action(noTournamentAvailableSucceed);
-		VPrizes.dontPlayTournamentEvent -= new Action(dontPlayTournamentSucceed);
-		VPrizes.creditBalanceSucceedEvent -= new Action<string, double>(creditBalanceSucceed);
-		VPrizes.debitBalanceSucceedEvent -= new Action<string, double>(debitBalanceSucceed);
+		VPrizes.initSucceedEvent -= initSucceed;
+		VPrizes.initFailedEvent -= initFailed;
+		VPrizes.playTournamentEvent -= playTournamentSucceed;
+		VPrizes.noTournamentAvailableEvent -= noTournamentAvailableSucceed;
+		VPrizes.dontPlayTournamentEvent -= dontPlayTournamentSucceed;
+		VPrizes.creditBalanceSucceedEvent -= creditBalanceSucceed;
+		VPrizes.debitBalanceSucceedEvent -= debitBalanceSucceed;
 	}
 
 	private void Awake()
@@ -87,13 +87,13 @@ public class GameManager : MonoBehaviour
 		GameManager.instance = this;
 		Application.targetFrameRate = 60;
 		this.worldGenerator = base.gameObject.GetComponent<WorldGenerator>();
-		VPrizes.initSucceedEvent += new Action(initSucceed);
-		VPrizes.initFailedEvent += new Action(initFailed);
-		VPrizes.playTournamentEvent += new Action(playTournamentSucceed);
-		VPrizes.noTournamentAvailableEvent += new Action(noTournamentAvailableSucceed);
-		VPrizes.dontPlayTournamentEvent += new Action(dontPlayTournamentSucceed);
-		VPrizes.creditBalanceSucceedEvent += new Action<string, double>(creditBalanceSucceed);
-		VPrizes.debitBalanceSucceedEvent += new Action<string, double>(debitBalanceSucceed);
+		VPrizes.initSucceedEvent += initSucceed;
+		VPrizes.initFailedEvent += initFailed;
+		VPrizes.playTournamentEvent += playTournamentSucceed;
+		VPrizes.noTournamentAvailableEvent += noTournamentAvailableSucceed;
+		VPrizes.dontPlayTournamentEvent += dontPlayTournamentSucceed;
+		VPrizes.creditBalanceSucceedEvent += creditBalanceSucceed;
+		VPrizes.debitBalanceSucceedEvent += debitBalanceSucceed;
 		VPrizes.SetBundleVersion("1.00.00");
 		VPrizes.Init("YOUR_VPRIZES_GAME_KEY", "YOUR_VPRIZES_SECRET_KEY", VPrizes.currentStore);
 		VPrizes.ShowTournament();
@@ -133,36 +133,18 @@ public class GameManager : MonoBehaviour
 
 	private string GetShareTwitterString(string t, string link)
 	{
-		return string.Concat(new string[]
-		{
-			"http://twitter.com/share?text=",
-			WWW.EscapeURL(t),
-			"&url=",
-			WWW.EscapeURL(link)
-		});
+		return "http://twitter.com/share?text=" + WWW.EscapeURL(t) + "&url=" + WWW.EscapeURL(link);
 	}
 
 	private string GetShareFBString(string t, string link)
 	{
-		return string.Concat(new string[]
-		{
-			"https://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&display=popup&description=",
-			WWW.EscapeURL(t),
-			"&link=",
-			WWW.EscapeURL(link),
-			"&redirect_uri=",
-			WWW.EscapeURL("http://calvotix.example/fbpage/")
-		});
+		return "https://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&display=popup&description=" + WWW.EscapeURL(t)
+			+ "&link=" + WWW.EscapeURL(link) + "&redirect_uri=" + WWW.EscapeURL("http://calvotix.example/fbpage/");
 	}
 
 	public void PressShareFB()
 	{
-		string t = string.Concat(new object[]
-		{
-			"Beat my score of ",
-			this.currentScore,
-			" on #FlappyGhost"
-		});
+		string t = "Beat my score of " + this.currentScore + " on #FlappyGhost";
 		if (VPrizes.currentStore == VPrizesPlatform.GooglePlay)
 		{
 			EtceteraAndroid.showWebView(this.GetShareFBString(t + " @GooglePlay", "http://bit.ly/MpmqHT"));

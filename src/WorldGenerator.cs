@@ -25,12 +25,12 @@ public class WorldGenerator : MonoBehaviour {
 	}
 	
 	public void RestartWorld() {
-		GameObject[] item;	
-		item = GameObject.FindGameObjectsWithTag("sensorObstacle");
-		foreach(GameObject island in item)
+		GameObject[] obstacles;	
+		obstacles = GameObject.FindGameObjectsWithTag("sensorObstacle");
+		foreach(GameObject obstacle in obstacles)
 		{
 			// Destroys rather than despawns, so these objects do not go back to the pool.
-			Destroy(island);
+			Destroy(obstacle);
 		}
 		
 	}

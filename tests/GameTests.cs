@@ -71,7 +71,7 @@ static class Play
 	}
 }
 
-public class JobTests
+public class GameTests
 {
 	[Fact]
 	public void BootStoresFirstRunAdsAndTakesATapAfterThreeSeconds()
